@@ -7,6 +7,7 @@ public class Main : MonoBehaviour
     void Start()
     {
         AppFacade.Instance.StartUp();
+        new Model_DHCGame();
     }
 
     void Update()

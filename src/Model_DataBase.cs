@@ -16,6 +16,12 @@ public abstract class Model_DataBase : IEventListener
     public class DataBase
     {
         public DataBase() { }
+
+        // 按字段名赋值
+        public void AssignObject(string key, object value)
+        {
+            GetType().GetField(key).SetValue(this, value);
+        }
     }
 
     private Dictionary<string, DataBase[]> DataBuffer = new Dictionary<string, DataBase[]>();

@@ -54,6 +54,7 @@ namespace SocketConnection
             socketDelegate.dCallBackColse _callBackColse)
         {
             dCallBackConnect = _callBackConnect;
+            dCallBackSend = _callBackSend;
             dCallBackReceive = _callBackReceive;
             dCallBackColse = _callBackColse;
 

@@ -130,6 +130,7 @@ namespace SocketConnection
             {
                 SocketError errorCode;
                 socketStruct.mySocket.EndSend(ar, out errorCode);
+                if (dCallBackSend != null) dCallBackSend();
             }
             catch (Exception e)
             {
