@@ -27,7 +27,7 @@ namespace UnityEngine
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<IEnumerator, MonoBehaviour>> coroutines = new List<KeyValuePair<IEnumerator, MonoBehaviour>>();
+        static readonly List<IEnumerator> coroutines = new List<IEnumerator>();
         bool started;
 
         internal void Added()
@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine)
         {
-            coroutines.Add(new KeyValuePair<IEnumerator, MonoBehaviour>(routine, this));
+            coroutines.Add(routine);
         }
 
         /// <summary>The host's part of one frame: each live component's Start once, then Update, then each coroutine one step.</summary>
@@ -58,7 +58,7 @@ namespace UnityEngine
             }
             foreach (var routine in coroutines.ToArray())
             {
-                var www = routine.Key.Current as WWW;
+                var www = routine.Current as WWW;
                 if (www != null && !www.isDone)
                 {
                     continue;
@@ -66,7 +66,7 @@ namespace UnityEngine
                 bool more = false;
                 try
                 {
-                    more = routine.Key.MoveNext();
+                    more = routine.MoveNext();
                 }
                 catch (Exception e)
                 {

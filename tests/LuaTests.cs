@@ -40,9 +40,9 @@ public class LuaTests
                 config:updateGame(false)
                 config:updateGame(true)
                 config:showTips(4096)
-                return before, config.debugMode, config.chcose, config == sameConfig, config == otherConfig, tostring(config)");
+                return before, config.address, config.debugMode, config.chcose, config == sameConfig, config == otherConfig, tostring(config)");
 
-            Assert.Equal(new object[] { address, true, 3.0, true, false, "gameConfig" }, read);
+            Assert.Equal(new object[] { address, "127.0.0.1:10002", true, 3.0, true, false, "gameConfig" }, read);
             Assert.Equal(new object[] { "127.0.0.1:10002", true, 3 }, new object[] { config.address, config.debugMode, config.chcose });
             Assert.Same(Host.LuaValue("address"), config.serverAddress);
             Assert.Equal(1, log.Text.Split(new[] { "installUpdate(http://127.0.0.1/update.apk)" }, System.StringSplitOptions.None).Length - 1);

@@ -146,6 +146,7 @@ public class SocketTests
             {
                 Connect(server.Address);
                 Next(server, GlobalData.MsgID.msg_1);
+                Next(server, GlobalData.MsgID.msg_1);
                 var clock = System.Diagnostics.Stopwatch.StartNew();
                 Next(server, GlobalData.MsgID.msg_1);
                 Assert.InRange(clock.ElapsedMilliseconds, 700, 1500);

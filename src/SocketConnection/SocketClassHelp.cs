@@ -130,7 +130,8 @@ namespace SocketConnection
             {
                 SocketError errorCode;
                 socketStruct.mySocket.EndSend(ar, out errorCode);
-                if (dCallBackSend != null) dCallBackSend();
+                if (dCallBackSend != null)
+                    dCallBackSend();
             }
             catch (Exception e)
             {
