@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using LuaFramework;
 using LuaInterface;
@@ -50,6 +52,16 @@ static class Host
         return true;
     }
 
+    /// <summary>A port on 127.0.0.1 where nothing listens.</summary>
+    public static int FreePort()
+    {
+        var free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        var port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        return port;
+    }
+
     public static object LuaValue(string expression)
     {
         return Lua.DoString("return " + expression)[0];
@@ -72,6 +84,11 @@ sealed class LogCapture : IDisposable
     public string Text
     {
         get { lock (writer) return text.ToString(); }
+    }
+
+    public int Count(string part)
+    {
+        return Text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
     }
 
     public void Dispose()

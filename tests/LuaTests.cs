@@ -45,7 +45,7 @@ public class LuaTests
             Assert.Equal(new object[] { address, "127.0.0.1:10002", true, 3.0, true, false, "gameConfig" }, read);
             Assert.Equal(new object[] { "127.0.0.1:10002", true, 3 }, new object[] { config.address, config.debugMode, config.chcose });
             Assert.Same(Host.LuaValue("address"), config.serverAddress);
-            Assert.Equal(1, log.Text.Split(new[] { "installUpdate(http://127.0.0.1/update.apk)" }, System.StringSplitOptions.None).Length - 1);
+            Assert.Equal(1, log.Count("installUpdate(http://127.0.0.1/update.apk)"));
             Assert.Contains("update size 4096", log.Text);
         }
     }

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using SocketConnection;
 using Xunit;
@@ -42,11 +40,7 @@ public class SocketTests
             GameSocket.Instance.CloseSocket();
         }
 
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var refused = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        Assert.Equal(false, Connect(refused));
+        Assert.Equal(false, Connect("127.0.0.1:" + Host.FreePort()));
         Assert.False(GameSocket.Instance.IsConnect());
         GameSocket.Instance.CloseSocket();
 

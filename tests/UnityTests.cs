@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -58,10 +57,7 @@ public class UnityTests
     [Fact]
     public void WebServicePostsTheJsonAndCallsBackWithTheReplyButNotOnAnError()
     {
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
+        var url = "http://127.0.0.1:" + Host.FreePort() + "/";
         var server = new HttpListener();
         server.Prefixes.Add(url);
         server.Start();
@@ -112,21 +108,16 @@ public class UnityTests
         using (var log = new LogCapture())
         {
             SendServerMsg.SendLocalMsg("CreateRoomMesgID", "");
-            before = Count(log.Text, "Model_DHCGameCreateRoomMesgID");
+            before = log.Count("Model_DHCGameCreateRoomMesgID");
         }
         new GameObject("Main").AddComponent<Main>();
         MonoBehaviour.RunFrame();
         using (var log = new LogCapture())
         {
             SendServerMsg.SendLocalMsg("CreateRoomMesgID", "");
-            after = Count(log.Text, "Model_DHCGameCreateRoomMesgID");
+            after = log.Count("Model_DHCGameCreateRoomMesgID");
         }
         Assert.Equal(before + 1, after);
-    }
-
-    static int Count(string text, string part)
-    {
-        return text.Split(new[] { part }, System.StringSplitOptions.None).Length - 1;
     }
 
     [Fact]
