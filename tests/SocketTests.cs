@@ -153,16 +153,26 @@ public class SocketTests
         }
     }
 
-    [Fact]
-    public void ADroppedConnectionIsCheckedOnTheNextFrameAndCloseSocketCloses()
+    // Dropped by the server with nothing pending or in the middle of a message, or closed here (logout) while a
+    // receive is pending: each is reported well before the next heartbeat would find it.
+    [Theory]
+    [InlineData(0, false)]
+    [InlineData(10, false)]
+    [InlineData(0, true)]
+    public void ADroppedConnectionIsCheckedOnTheNextFrameAndCloseSocketCloses(int pendingBytes, bool closedHere)
     {
         using (var server = new GameServer())
         {
             Connect(server.Address);
             Host.RunUntil(() => false, 200);
             Host.Lua.DoString("broken = nil function Game.CheckConnectIsBreak(scene) broken = scene end");
-            server.DropClient();
-            Assert.True(Host.RunUntil(() => Host.LuaValue("broken") != null));
+            server.Send(SocketCalculate.PackageMyMessage(201, GlobalData.GameConfig.version, null).Take(pendingBytes).ToArray());
+            Host.RunUntil(() => false, 100);
+            if (closedHere)
+                GameSocket.Instance.CloseSocket();
+            else
+                server.DropClient();
+            Assert.True(Host.RunUntil(() => Host.LuaValue("broken") != null, 2000));
             Assert.Equal(UnityEngine.SceneManagement.SceneManager.GetActiveScene(), Host.LuaValue("broken"));
 
             GameSocket.Instance.CloseSocket();

@@ -130,7 +130,9 @@ namespace SocketConnection
             {
                 SocketError errorCode;
                 socketStruct.mySocket.EndSend(ar, out errorCode);
-                if (dCallBackSend != null)
+                if (errorCode != SocketError.Success)
+                    CallBackColse(ConnectErrorType.SendMsgError1, errorCode);
+                else if (dCallBackSend != null)
                     dCallBackSend();
             }
             catch (Exception e)
@@ -158,16 +160,24 @@ namespace SocketConnection
 
         private void ReceiveMsgCallFunction(IAsyncResult ar)
         {
-            ReceiveMsgFunctionCallBack(sBuffer, socketStruct.mySocket.EndReceive(ar));
+            try
+            {
+                ReceiveMsgFunctionCallBack(sBuffer, socketStruct.mySocket.EndReceive(ar));
+            }
+            catch (Exception e)
+            {
+                CallBackColse(ConnectErrorType.ReceiveMsgError1, e);
+            }
         }
 
         private void ReceiveMsgFunctionCallBack(byte[] _sBuffer, int _length)
         {
             try
             {
-                if (_sBuffer.Length <= 0)
+                if (_length <= 0)
                 {
-                    ReceiveMsgFunction();
+                    CallBackColse(ConnectErrorType.ReceiveMsgError0);
+                    return;
                 }
                 else
                 {
