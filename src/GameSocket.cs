@@ -183,7 +183,7 @@ public class GameSocket : MonoBehaviour
 
             debug.Log("接收回调_ID==" + ms.MainID + " MsgData: " + msg);
 
-            Singleton<EventMgr>.Instance.SendEvent(((int)ms.MainID).ToString(), msg);
+            Singleton<EventMgr>.Instance.SendEvent(ms.MainID.ToString(), msg);
 
             Util.CallMethod("Game", "GlobalMsgHandler", ms.MainID, msg);
 

@@ -300,9 +300,9 @@ namespace LuaInterface
             }
         }
 
-        public static T CheckObject<T>(IntPtr L, int stackPos)
+        public static object CheckObject<T>(IntPtr L, int stackPos)
         {
-            return (T)CheckObject(L, stackPos, typeof(T));
+            return CheckObject(L, stackPos, typeof(T));
         }
 
         public static object CheckObject(IntPtr L, int stackPos, Type type)

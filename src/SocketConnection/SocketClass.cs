@@ -27,7 +27,7 @@ namespace SocketConnection
                 {
                     IPHostEntry entry = Dns.GetHostEntry(ip);
                     Log("address listcount=" + entry.AddressList.Length);
-                    socketStruct.ipAdd = IPAddress.Parse(entry.AddressList[0].ToString());
+                    socketStruct.ipAdd = entry.AddressList[0];
                 }
                 Log("ip = " + socketStruct.ipAdd.ToString() + " port = " + port);
                 if (socketStruct.ipAdd.AddressFamily == AddressFamily.InterNetworkV6)
