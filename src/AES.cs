@@ -20,8 +20,7 @@ public class AES
     public static byte[] ToUtf8Encrypt(string toEncrypt, string key)
     {
         var toEncryptArray = UTF8Encoding.UTF8.GetBytes(toEncrypt);//得到需要加密的字符串
-        var resultArray = Encrypt(toEncryptArray, key);
-        return resultArray;
+        return Encrypt(toEncryptArray, key);
     }
 
     /// <summary>
@@ -50,9 +49,7 @@ public class AES
         rDel.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = rDel.CreateEncryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-
-        return resultArray;
+        return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
     }
 
     /// <summary>  
@@ -88,9 +85,7 @@ public class AES
         rDel.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-
-        return resultArray;
+        return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
     }
 
 }

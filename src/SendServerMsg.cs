@@ -11,15 +11,12 @@ public class SendServerMsg
     }
 
 
-    private static byte[] _bytes;
     public static void SendJsonMsg(int msgID, string msgKey, string msgValue)
     {
         data.Clear();
         data[msgKey] = msgValue;
 
-        _bytes = ComClass.StringToByte(data.ToJson());
-
-        GameSocket.socketClass.SendOneceMsg(msgID, _bytes);
+        GameSocket.socketClass.SendOneceMsg(msgID, ComClass.StringToByte(data.ToJson()));
     }
 
     public static void SendJsonMsg(int msgID, string[] msgKeyArray, string[] msgKeyValueArray)       
@@ -31,16 +28,12 @@ public class SendServerMsg
             data[msgKeyArray[i]] = msgKeyValueArray[i];
         }
 
-        _bytes = ComClass.StringToByte(data.ToJson());
-
-        GameSocket.socketClass.SendOneceMsg(msgID, _bytes);
+        GameSocket.socketClass.SendOneceMsg(msgID, ComClass.StringToByte(data.ToJson()));
     }
 
     public static void SendJsonMsg(int msgID, string jsonMsg)
     {
-        _bytes = ComClass.StringToByte(jsonMsg);
-
-        GameSocket.socketClass.SendOneceMsg(msgID, _bytes);
+        GameSocket.socketClass.SendOneceMsg(msgID, ComClass.StringToByte(jsonMsg));
     }
 
 

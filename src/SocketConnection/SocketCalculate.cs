@@ -9,11 +9,6 @@ namespace SocketConnection
     {
         private static readonly byte[] b4null = new byte[4];
 
-        private static byte[] messageData;
-        private static byte[] allDataLengthByte;
-
-        private static MessageStruct messageStruct = new MessageStruct();
-
         // 字符串转换为字节
         public static byte[] String2Byte(string str)
         {
@@ -60,7 +55,7 @@ namespace SocketConnection
         public static byte[] PackageMyMessage(int mainid, string version, byte[] data)
         {
             string[] vs = version.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
-            messageData = ComClass.ConnectBytes(b4null, ComClass.intToByte(int.Parse(vs[0])));
+            byte[] messageData = ComClass.ConnectBytes(b4null, ComClass.intToByte(int.Parse(vs[0])));
             messageData = ComClass.ConnectBytes(messageData, ComClass.intToByte(int.Parse(vs[1])));
             messageData = ComClass.ConnectBytes(messageData, ComClass.intToByte(int.Parse(vs[2])));
             messageData = ComClass.ConnectBytes(messageData, ComClass.intToByte(mainid));
@@ -78,7 +73,7 @@ namespace SocketConnection
                 messageData = ConnectBytes(messageData, data);
             }
 
-            allDataLengthByte = intToByte(messageData.Length);
+            byte[] allDataLengthByte = intToByte(messageData.Length);
 
             for (int i = 0; i < 4; i++)
             {
@@ -92,6 +87,7 @@ namespace SocketConnection
         /// <param name="byteMessage"></param> 
         public static MessageStruct UnzipMyMessage(byte[] byteMessage)
         {
+            MessageStruct messageStruct = new MessageStruct();
             byte[] cutB = new byte[4];
             //Int Length
             ComClass.MemCpy(cutB, byteMessage, 0, 4, "C");

@@ -19,13 +19,10 @@ namespace SocketConnection
 
         private byte[] sBuffer = new byte[receiveMsgLength];
         private byte[] bMsgLength = new byte[4];
-        private byte[] bTemporary = new byte[4];
 
         //从一条消息里拆出来的消息组
         private ConnectErrorType ConnectType;
         private byte[] AllMsg;
-
-        private int length;
 
         private byte[] bStickPackage;
         private int msgLength;
@@ -296,8 +293,8 @@ namespace SocketConnection
                         //除去无效消息
                         if (socketStruct.lst_byReceiveMsg[0].Length >= 12)
                         {
-                            length = socketStruct.lst_byReceiveMsg[0].Length;
-                            bTemporary = new byte[length];
+                            int length = socketStruct.lst_byReceiveMsg[0].Length;
+                            byte[] bTemporary = new byte[length];
                             Copy(socketStruct.lst_byReceiveMsg[0], 0, bTemporary, 0, length);
                             dCallBackReceive(bTemporary);
                         }
