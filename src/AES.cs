@@ -70,11 +70,11 @@ public class AES
     /// <summary>  
     /// AES解密
     /// </summary> 
-    /// <param name="toEncryptArray">要解密的字节数组</param>    
+    /// <param name="toDecryptArray">要解密的字节数组</param>    
     /// <param name="key">密钥，长度16字节</param>  
-    public static byte[] Decrypt(byte[] toEncryptArray, string key)
+    public static byte[] Decrypt(byte[] toDecryptArray, string key)
     {
-        if (toEncryptArray.Length == 0)
+        if (toDecryptArray.Length == 0)
             return null;
 
         var keyArray = UTF8Encoding.UTF8.GetBytes(key);
@@ -85,7 +85,7 @@ public class AES
         rDel.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = rDel.CreateDecryptor();
-        return cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        return cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
     }
 
 }

@@ -28,7 +28,7 @@ public class GameSocket : MonoBehaviour
     // 服务器IP数组
     private string[]    serverIpArray;
     // 服务器端口数组
-    private string[]    serverProtArray;
+    private string[]    serverPortArray;
     // 服务器IP 数量
     private int         maxIpNum;
     // 首先试探连接服务器IP 索引
@@ -48,8 +48,8 @@ public class GameSocket : MonoBehaviour
         // 调试用
         if (!string.IsNullOrEmpty(debugIpAddress))
         {
-            string[] ipaters = debugIpAddress.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            SetIpAddressAndPort(ipaters.Length, ipaters);
+            string[] ipAddresses = debugIpAddress.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            SetIpAddressAndPort(ipAddresses.Length, ipAddresses);
         }
         else
         {
@@ -85,14 +85,14 @@ public class GameSocket : MonoBehaviour
         maxIpNum = ipNum;
 
         serverIpArray = new string[ipNum];
-        serverProtArray = new string[ipNum];
+        serverPortArray = new string[ipNum];
 
         for (int i = 0; i < ipAddress.Length; i++)
         {
-            string[] ipaters = ipAddress[i].Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] ipParts = ipAddress[i].Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
 
-            serverIpArray[i] = ipaters[0];
-            serverProtArray[i] = ipaters[1];
+            serverIpArray[i] = ipParts[0];
+            serverPortArray[i] = ipParts[1];
         }
     }
 
@@ -101,15 +101,15 @@ public class GameSocket : MonoBehaviour
     /// </summary>
     public void StartConnectServer(string ipAddress, LuaFunction connectedCallBack = null)
     {
-        string[] ipaters = ipAddress.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-        serverIpArray[0] = ipaters[0];
-        serverProtArray[0] = ipaters[1];
+        string[] ipParts = ipAddress.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+        serverIpArray[0] = ipParts[0];
+        serverPortArray[0] = ipParts[1];
 
-        debug.Log(string.Format("StartConnectServer ip:{0} port: {1}", serverIpArray[0], serverProtArray[0]));
+        debug.Log(string.Format("StartConnectServer ip:{0} port: {1}", serverIpArray[0], serverPortArray[0]));
 
         _socketConnectServerFinish = connectedCallBack;
 
-        socketClass = new SocketConnection.SocketClass(serverIpArray[curIpIndex], int.Parse(serverProtArray[curIpIndex]), true, bIPAddress);
+        socketClass = new SocketConnection.SocketClass(serverIpArray[curIpIndex], int.Parse(serverPortArray[curIpIndex]), true, bIPAddress);
 
         if (socketClass.ipIsEnable)
         {

@@ -12,8 +12,8 @@ public class ToMD5
             return strPwd;
         }
         MD5 md5 = new MD5CryptoServiceProvider();
-        byte[] encryptionResult = System.Text.Encoding.Default.GetBytes(strPwd);
-        byte[] md5Array = md5.ComputeHash(encryptionResult);
+        byte[] pwdBytes = System.Text.Encoding.Default.GetBytes(strPwd);
+        byte[] md5Array = md5.ComputeHash(pwdBytes);
         md5.Clear();
 
         string md5Pdw = string.Empty;

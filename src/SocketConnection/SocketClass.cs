@@ -14,9 +14,9 @@ namespace SocketConnection
         public bool ipIsEnable = false;
 
         /// IPv6 support
-        public SocketClass(string ip, int port, bool debug1, bool bIpAddress)
+        public SocketClass(string ip, int port, bool bDebugLog, bool bIpAddress)
         {
-            debugLog = debug1;
+            debugLog = bDebugLog;
             try
             {
                 if (IPAddress.TryParse(ip, out socketStruct.ipAdd))

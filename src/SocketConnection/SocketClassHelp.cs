@@ -26,7 +26,7 @@ namespace SocketConnection
 
         private byte[] bStickPackage;
         private int msgLength;
-        private int msgLength2;
+        private int pendingMsgLength;
 
         protected bool NowSocketStatus = false;
 
@@ -211,7 +211,7 @@ namespace SocketConnection
                 byte[] newBy = new byte[outMsg.Length + length];
                 Copy(outMsg, 0, newBy, 0, outMsg.Length);
                 Copy(getMsg, 0, newBy, outMsg.Length, length);
-                msgLength = msgLength2;
+                msgLength = pendingMsgLength;
                 length = newBy.Length;
 
                 if (length > msgLength)
@@ -235,7 +235,7 @@ namespace SocketConnection
                     }
                     else if (length < msgLength)
                     {
-                        msgLength2 = msgLength;
+                        pendingMsgLength = msgLength;
                         return false;
                     }
                 }
@@ -272,7 +272,7 @@ namespace SocketConnection
                     }
                     else if (length < msgLength)
                     {
-                        msgLength2 = msgLength;
+                        pendingMsgLength = msgLength;
                         return false;
                     }
                 }
