@@ -75,7 +75,7 @@ namespace SocketConnection
 
             byte[] allDataLengthByte = intToByte(messageData.Length);
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < allDataLengthByte.Length; i++)
             {
                 messageData[i] = allDataLengthByte[i];
             }

@@ -242,7 +242,7 @@ namespace SocketConnection
             }
             else
             {
-                Copy(getMsg, 0, bMsgLength, 0, 4);
+                Copy(getMsg, 0, bMsgLength, 0, bMsgLength.Length);
 
                 msgLength = byteToInt(bMsgLength);
 
